@@ -11,6 +11,7 @@ public class WeatherController : MonoBehaviour {
 
     void setUpSkyBox()
     {
+        RenderSettings.skybox = Resources.Load<Material>(getRandomSkyBox());
     }
 
     string getRandomSkyBox(){
