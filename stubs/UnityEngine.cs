@@ -38,7 +38,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             // What comes alive this frame, the copies its Start makes included, starts before any Update.
             List<MonoBehaviour> pending;
-            while ((pending = live().Where(b => !b.started).ToList()).Count > 0)
+            while ((pending = all<MonoBehaviour>().Where(b => !b.started).ToList()).Count > 0)
             {
                 foreach (MonoBehaviour b in pending) b.awake();
                 foreach (MonoBehaviour b in pending.Where(b => b.gameObject.activeInHierarchy))
@@ -47,12 +47,11 @@ namespace UnityEngine
                     b.call("Start");
                 }
             }
-            foreach (MonoBehaviour b in live()) b.call("Update");
+            foreach (MonoBehaviour b in all<MonoBehaviour>()) b.call("Update");
             foreach (IEnumerator c in coroutines.ToList()) if (!c.MoveNext()) coroutines.Remove(c);
         }
 
         internal static List<T> all<T>() => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
-        static List<MonoBehaviour> live() => all<MonoBehaviour>();
     }
 
     public class Object

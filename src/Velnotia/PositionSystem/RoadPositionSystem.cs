@@ -31,11 +31,14 @@ namespace Velnotia.PositionSystem
             // The index of the nearest point, and of two cars at the same point the one nearer the
             // next point is ahead: the fraction stays below the next index.
             int nearest = 0;
+            float nearestDistance = Vector3.Distance(carPosition, transform.GetChild(0).position);
             for (int i = 1; i < transform.childCount; i++)
             {
-                if (Vector3.Distance(carPosition, transform.GetChild(i).position) < Vector3.Distance(carPosition, transform.GetChild(nearest).position))
+                float distance = Vector3.Distance(carPosition, transform.GetChild(i).position);
+                if (distance < nearestDistance)
                 {
                     nearest = i;
+                    nearestDistance = distance;
                 }
             }
             float toNext = 0;
