@@ -48,8 +48,8 @@ public class CameraShaker : MonoBehaviour {
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // x and y are set as offsets around zero, and only z keeps the stored value.
-            Camera.main.transform.localPosition = new Vector3(x, y, originalCamPos.z);
+            // x and y jitter around the stored position, and z keeps the stored value.
+            Camera.main.transform.localPosition = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }

@@ -90,6 +90,11 @@ public class CarColorController : MonoBehaviour {
     }
     private void OnDestroy()
     {
+        Destroy(_bodyMat);
+        Destroy(_wheel1Mat);
+        Destroy(_wheel2Mat);
+        Destroy(_wheel3Mat);
+        Destroy(_wheel4Mat);
     }
 
     public void setBodyColor(Color c)

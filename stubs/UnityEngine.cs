@@ -60,6 +60,9 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o != null;
 
+        /// <summary>Frees an object's engine memory; the stand-in holds none, so nothing is left to free.</summary>
+        public static void Destroy(Object obj) { }
+
         public static T FindObjectOfType<T>() where T : Object => Engine.all<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.all<T>().ToArray();
 

@@ -217,18 +217,18 @@ public class JobTests
     [Fact]
     public void ShakeMovesTheMainCameraUntilStoppedThenPutsItBack()
     {
-        GameObject cam = Example.Make("Main Camera", null, 0, -10);
+        GameObject cam = Example.Make("Main Camera", null, 3, -10);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         CameraShaker shaker = cam.AddComponent<CameraShaker>();
         Engine.RunFrame();
         shaker.shake();
         Vector3[] shaken = Enumerable.Range(0, 10).Select(i => { Engine.RunFrame(); return cam.transform.localPosition; }).ToArray();
-        Assert.All(shaken, p => Assert.True(System.Math.Abs(p.x) <= shaker.magnitude && System.Math.Abs(p.y) <= shaker.magnitude && p.z == -10));
+        Assert.All(shaken, p => Assert.True(System.Math.Abs(p.x - 3) <= shaker.magnitude && System.Math.Abs(p.y) <= shaker.magnitude && p.z == -10));
         Assert.True(shaken.Distinct().Count() > 1);
         shaker.stopShaking();
         Engine.RunFrame();
-        Assert.Equal(new Vector3(0, 0, -10), cam.transform.localPosition);
+        Assert.Equal(new Vector3(3, 0, -10), cam.transform.localPosition);
     }
 
     [Fact]
