@@ -32,7 +32,6 @@ public class WorldLoader : MonoBehaviour
         // this scene.
         Time.timeScale = 1;
         carAttacher = new EnemyCarAttacher();
-        enemiesCar = new List<GameObject>();
         enemiesCar = copyArrayToList(userCars);
         getCarsPossition();
         setUpUserCar();
@@ -42,7 +41,7 @@ public class WorldLoader : MonoBehaviour
         startPossition = GameObject.FindGameObjectWithTag("StartPossition");
         // GetComponentsInChildren includes the parent's own Transform at index 0. Slots 1 to 3
         // hold rivals and slot 4 holds the player, so at least four child markers are needed.
-        possition = startPossition.GetComponentsInChildren<Transform>() as Transform[];
+        possition = startPossition.GetComponentsInChildren<Transform>();
     }
     void setUpUserCar()
     {
