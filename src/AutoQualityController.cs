@@ -13,12 +13,12 @@ public class AutoQualityController : MonoBehaviour {
 
         // SetQualityLevel applies a whole preset, including texture limit and antialiasing. It
         // must run first, or it would overwrite the two settings that follow.
-        setUpShadows (systemProcessorCount, systemMemory);
+        setUpQualityLevel (systemProcessorCount, systemMemory);
         setUpTexture (systemMemory);
         setUpAntialiasing (systemProcessorCount);
     }
 
-    void setUpShadows(int cpus,int memory){
+    void setUpQualityLevel(int cpus,int memory){
         if (cpus > 2 && memory > 1400)
         {
             // Level indices refer to the project's quality list. 0 is chosen only for more than 2
@@ -42,18 +42,18 @@ public class AutoQualityController : MonoBehaviour {
         }
     }
 
-    void setUpTexture(int Memory){
-        if (Memory < 500)
+    void setUpTexture(int memory){
+        if (memory < 500)
         {
             // Each step halves texture resolution: 2 gives quarter size, 1 gives half, 0 gives
             // full.
             QualitySettings.masterTextureLimit = 2;
         }
-        if (Memory >= 500 && Memory < 1400)
+        if (memory >= 500 && memory < 1400)
         {
             QualitySettings.masterTextureLimit = 1;
         }
-        if (Memory >= 1400)
+        if (memory >= 1400)
         {
             QualitySettings.masterTextureLimit = 0;
         }
